@@ -1,0 +1,7 @@
+/// <summary>
+/// A unit of field logic that FieldService runs once per tick.
+/// </summary>
+public interface ITickLogic
+{
+    void Tick();
+}

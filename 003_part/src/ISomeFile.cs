@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public interface IFieldService
+{
+    int FieldWidth { get; }
+    int FieldHeight { get; }
+    
+    PlantType GetPlantType(int x, int y);
+    void UpdateTile(int x, int y, PlantType type);
+    Sprite GetSprite(PlantType type);
+}
+public interface IPlantView
+{
+    void SetSprite(Sprite sprite);
+    void SetActive(bool active);
+}
+public enum PlantType
+{
+    None = 0,
+    NotExisting = 1,
+    Weed = 2,
+
+    SeedGreenPlant = 10,
+    SeedWater = 11,
+    SeedFire = 12,
+
+    PlantGreenPlant = 20,
+    PlantWater = 21,
+    PlantFire = 22,
+    
+    Hand = 100,
+
+    Scythe = 101
+}

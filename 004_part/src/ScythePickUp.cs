@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ScythePickUp : MonoBehaviour
+{
+    /// <summary>
+    /// Only objects carrying PlayerPlantCarierToInventory collect the scythe; the pickup then
+    /// removes itself.
+    /// </summary>
+    private void OnTriggerEnter(Collider other)
+    {
+        Debug.Log(other.name);
+        var inventoryChecker = other.GetComponent<PlayerPlantCarierToInventory>();
+        if (inventoryChecker)
+        {
+            inventoryChecker._inventory.PickUpScythe();
+            Destroy(gameObject);
+        }
+    }
+}
