@@ -1,3 +1,4 @@
+using FarmModule.Interface;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
+using FarmModule.Interface;
 using UnityEngine;
-public class PlantBehaviour : MonoBehaviour, IPlantView
+public partial class PlantBehaviour : MonoBehaviour, IPlantView
 {
     [SerializeField]
     Renderer quad;

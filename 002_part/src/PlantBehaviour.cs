@@ -3,9 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Draws one plant sprite on a tile.
 /// </summary>
-public class PlantBehaviour : MonoBehaviour
+public partial class PlantBehaviour : MonoBehaviour
 {
-    [SerializeField] private SpriteRenderer spriteRenderer;
-
-    public void SetSprite(Sprite sprite) => spriteRenderer.sprite = sprite;
 }

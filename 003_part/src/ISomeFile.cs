@@ -1,18 +1,21 @@
 using UnityEngine;
 
-public interface IFieldService
+namespace FarmModule.Interface
 {
-    int FieldWidth { get; }
-    int FieldHeight { get; }
+    public interface IFieldService
+    {
+        int FieldWidth { get; }
+        int FieldHeight { get; }
     
-    PlantType GetPlantType(int x, int y);
-    void UpdateTile(int x, int y, PlantType type);
-    Sprite GetSprite(PlantType type);
-}
-public interface IPlantView
-{
-    void SetSprite(Sprite sprite);
-    void SetActive(bool active);
+        PlantType GetPlantType(int x, int y);
+        void UpdateTile(int x, int y, PlantType type);
+        Sprite GetSprite(PlantType type);
+    }
+    public interface IPlantView
+    {
+        void SetSprite(Sprite sprite);
+        void SetActive(bool active);
+    }
 }
 public enum PlantType
 {
@@ -24,11 +27,22 @@ public enum PlantType
     SeedWater = 11,
     SeedFire = 12,
 
+    // Names the field and inventory scripts use for the values above.
+    Empty = None,
+    Default = None,
+    Ground = NotExisting,
+    Obstacle = NotExisting,
+    Grass = Weed,
+    Seed1 = SeedGreenPlant,
+    Seed2 = SeedWater,
+    Seed3 = SeedFire,
+
     PlantGreenPlant = 20,
     PlantWater = 21,
     PlantFire = 22,
     
     Hand = 100,
+    Hoe = Hand,
 
     Scythe = 101
 }

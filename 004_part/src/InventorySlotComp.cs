@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class InventorySlotComp : MonoBehaviour
+public partial class InventorySlotComp : MonoBehaviour
 {
     [SerializeField] protected Image backgroundImage;
     [SerializeField] protected TMP_Text countText;
