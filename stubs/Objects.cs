@@ -24,8 +24,6 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o._destroyed;
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             var copy = Instantiate(original, parent);
@@ -321,9 +319,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute
     {
-        public HeaderAttribute(string header) => this.header = header;
-
-        public readonly string header;
+        public HeaderAttribute(string header)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
