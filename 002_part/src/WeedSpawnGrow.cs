@@ -85,6 +85,8 @@ public class WeedSpawnGrow : ITickLogic
 
         int[] directionsX = { 0, 0, 1, -1 };
         int[] directionsY = { 1, -1, 0, 0 };
+        // Weeds are found before any spread, so crops overrun in this pass don't spread again.
+        var weeds = new List<(int, int)>();
 
         for (int x = 0; x < fieldWidth; x++)
         {
@@ -93,10 +95,13 @@ public class WeedSpawnGrow : ITickLogic
             {
                 if (fieldService.tileInfos[x, y].plantType == PlantType.Weed)
                 {
-                    CollectEmptyNeighbors(x, y, directionsX, directionsY, emptyCells);
+                    weeds.Add((x, y));
                 }
             }
         }
+
+        foreach (var (x, y) in weeds)
+            CollectEmptyNeighbors(x, y, directionsX, directionsY, emptyCells);
     }
 
     private void CollectEmptyNeighbors(int x, int y, int[] dx, int[] dy, List<(int, int)> emptyCells)
