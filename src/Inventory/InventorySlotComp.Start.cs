@@ -1,6 +1,4 @@
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 슬롯에 아이템(icon, number), 도구(icon)를 표시하는 컴포넌트
