@@ -15,7 +15,7 @@ public class FarmScene
 {
     public FieldService Field;
     public GameObject Player;
-    public PlayerMovement_D9 Movement;
+    public PlayerMovement Movement;
     public PlayerAnimation Animation;
     public Animator Animator;
     public SpriteRenderer PlayerSprite;
@@ -62,12 +62,12 @@ public class FarmScene
         ground.transform.position = new Vector3(4.5f, -0.05f, -2.5f);
         ground.GetComponent<BoxCollider>().size = new Vector3(10f, 0.1f, 6f);
 
-        var player = scene.Player = new GameObject("Player", typeof(CharacterController), typeof(PlayerMovement_D9),
+        var player = scene.Player = new GameObject("Player", typeof(CharacterController), typeof(PlayerMovement),
             typeof(Animator), typeof(PlayerAnimation), typeof(PlayerPlantCarierToInventory), typeof(PlayerPlantCarierHoldAbove));
         // The layer the click ray passes through.
         player.layer = 6;
         player.transform.position = new Vector3(1f, 0f, -1f);
-        scene.Movement = player.GetComponent<PlayerMovement_D9>();
+        scene.Movement = player.GetComponent<PlayerMovement>();
         scene.Animator = player.GetComponent<Animator>();
         scene.Animation = player.GetComponent<PlayerAnimation>();
         Set(scene.Animation, "_animator", scene.Animator);

@@ -25,7 +25,7 @@ public class Teleport : MonoBehaviour
     {
         if (Time.unscaledTime < _ignoreTill) return;
         Debug.Log(other.name);
-        var playerController = other.GetComponent<PlayerMovement_D9>();
+        var playerController = other.GetComponent<PlayerMovement>();
         if (!playerController) return;
         outTeleport.TeleportThis(playerController.transform);
     }

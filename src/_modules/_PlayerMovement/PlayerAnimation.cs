@@ -5,7 +5,7 @@ namespace _modules._PlayerMovement
     public class PlayerAnimation : MonoBehaviour
     {
         [SerializeField] private Animator _animator;
-        [SerializeField] private PlayerMovement_D9 _playerMovement;
+        [SerializeField] private PlayerMovement _playerMovement;
         
         /// <summary>
         /// Parameter names are hashed once per instance so the per-frame setters skip string

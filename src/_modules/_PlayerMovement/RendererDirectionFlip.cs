@@ -5,7 +5,7 @@ namespace _modules._PlayerMovement
     public class RendererDirectionFlip : MonoBehaviour
     {
         [SerializeField] private SpriteRenderer _spriteRenderer;
-        [SerializeField] private PlayerMovement_D9 _playerMovement;
+        [SerializeField] private PlayerMovement _playerMovement;
 
         private void Update()
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [RequireComponent(typeof(CharacterController))]
-public class PlayerMovement_D9 : MonoBehaviour
+public class PlayerMovement : MonoBehaviour
 {
     public float walkSpeed = 3f;
     public float runSpeed = 6f;
