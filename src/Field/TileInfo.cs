@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Marked serializable so Unity can save and show each tile's data; Energy and SoilQuality start at
 /// 1.

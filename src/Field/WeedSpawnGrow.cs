@@ -109,7 +109,7 @@ public class WeedSpawnGrow : ITickLogic
         int fieldWidth = fieldService.tileInfos.GetLength(0);
         int fieldHeight = fieldService.tileInfos.GetLength(1);
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < dx.Length; i++)
         {
             int newX = x + dx[i];
             int newY = y + dy[i];

@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using FarmModule.Interface;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Slot 0 always holds the hoe and slot 1 the scythe once found; only slots 2 and up take crops.
@@ -25,7 +23,6 @@ public class InventoryService : SerializedMonoBehaviour
 
         if (circleSlots != null)
         {
-            circleSlots.slotsCount = circleSlots.slotsCount;
             circleSlots.DrawSlots();
             comps = circleSlots.GetSlotComps(); 
             // Unsubscribing first keeps a repeated Start from adding the handler twice.

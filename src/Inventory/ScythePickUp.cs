@@ -9,10 +9,10 @@ public class ScythePickUp : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         Debug.Log(other.name);
-        var inventoryChecker = other.GetComponent<PlayerPlantCarierToInventory>();
-        if (inventoryChecker)
+        var carrier = other.GetComponent<PlayerPlantCarierToInventory>();
+        if (carrier)
         {
-            inventoryChecker._inventory.PickUpScythe();
+            carrier._inventory.PickUpScythe();
             Destroy(gameObject);
         }
     }

@@ -52,8 +52,7 @@ public class PlayerMovement : MonoBehaviour
             // Считаем направление от камеры и в плоскости XZ
             if (cameraTransform != null)
             {
-                var moveDirection = GetDesiredMoveDirection(direction).normalized;
-                direction = moveDirection;
+                direction = GetDesiredMoveDirection(direction).normalized;
             }
 
             // Rotation only happens above a small input threshold, because LookRotation of a zero
