@@ -5,12 +5,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, numbered as there.
+/// One test for each thing the game does, in the order shared/JOBS.md lists them.
 /// </summary>
-public class JobTests : FarmTest
+public class GameplayTests : FarmTest
 {
     [Fact]
-    public void Job01_CameraEasesAfterThePlayerSnapsWhenFarAndTurnsWithQAndE()
+    public void CameraEasesAfterThePlayerSnapsWhenFarAndTurnsWithQAndE()
     {
         Run(1);
         var rig = Scene.CameraRig.transform;
@@ -30,7 +30,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job02_BillboardTakesTheCameraYawPlusTheTilt()
+    public void BillboardTakesTheCameraYawPlusTheTilt()
     {
         Run(45, KeyCode.Q);
         Run(60);
@@ -41,7 +41,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job03_FieldBuildsTheGridWithReservedCellsAndRegeneratingKeepsDataInBounds()
+    public void FieldBuildsTheGridWithReservedCellsAndRegeneratingKeepsDataInBounds()
     {
         Run(1);
         for (int x = 0; x < 10; x++)
@@ -65,7 +65,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job04_ASeedAppearsEveryThirdTickInAnEmptyCellOfTheFrontRows()
+    public void ASeedAppearsEveryThirdTickInAnEmptyCellOfTheFrontRows()
     {
         Run(175);
         Assert.Empty(CellsOf(t => t >= PlantType.Seed1 && t <= PlantType.Seed3));
@@ -78,7 +78,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job05_AWeedAppearsEveryTenthTickAndOverrunsTheCropBesideIt()
+    public void AWeedAppearsEveryTenthTickAndOverrunsTheCropBesideIt()
     {
         Run(1);
         Field.UpdateTile(4, 3, PlantType.Weed);
@@ -96,7 +96,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job06_ATileShowsItsPlantsTextureAndNothingOnceEmptied()
+    public void ATileShowsItsPlantsTextureAndNothingOnceEmptied()
     {
         Run(1);
         Field.UpdateTile(4, 3, PlantType.Seed2);
@@ -111,7 +111,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job07_RingDrawsWedgesAndIconsGrowsTheHoveredIconAndReportsClicks()
+    public void RingDrawsWedgesAndIconsGrowsTheHoveredIconAndReportsClicks()
     {
         Run(1);
         Press(KeyCode.Tab);
@@ -137,7 +137,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job08_KeysSelectAndWrapTabTogglesTheRingAndARingClickSelectsAndCloses()
+    public void KeysSelectAndWrapTabTogglesTheRingAndARingClickSelectsAndCloses()
     {
         Run(1);
         Assert.Equal("Hoe x1", Scene.DescribeSlot(0));
@@ -158,7 +158,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job09_FHarvestsAndPlantsBackAndAClickWithinReachDoesTheSame()
+    public void FHarvestsAndPlantsBackAndAClickWithinReachDoesTheSame()
     {
         StandAt(4f, -1f);
         Field.UpdateTile(4, 1, PlantType.Seed3);
@@ -175,7 +175,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job10_XLiftsPlantsAndSwapsACrop()
+    public void XLiftsPlantsAndSwapsACrop()
     {
         StandAt(4f, -1f);
         Field.UpdateTile(4, 1, PlantType.Seed1);
@@ -196,7 +196,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job11_WalkingIntoTheScythePutsItInSlotOne()
+    public void WalkingIntoTheScythePutsItInSlotOne()
     {
         Run(60, KeyCode.W);
         Run(1);
@@ -205,7 +205,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job12_WalkingFollowsTheCameraYawShiftRunsAndGravityHoldsTheGround()
+    public void WalkingFollowsTheCameraYawShiftRunsAndGravityHoldsTheGround()
     {
         Run(30, KeyCode.W);
         Assert.Equal(new Vector3(1f, 0f, 0.5f), PlayerPosition);
@@ -227,7 +227,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job13_APadSendsThePlayerToItsPairWhichIgnoresItForASecond()
+    public void APadSendsThePlayerToItsPairWhichIgnoresItForASecond()
     {
         Run(52, KeyCode.A);
         Assert.InRange(PlayerPosition.x, 11.5f, 12.5f);
@@ -243,7 +243,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job14_AnimatorFollowsTheMovementAndTriggerAttackSetsAttack()
+    public void AnimatorFollowsTheMovementAndTriggerAttackSetsAttack()
     {
         Run(10, KeyCode.D, KeyCode.LeftShift);
         Assert.Equal(6f, Scene.Animator.GetFloat("Speed"), 2);
@@ -257,7 +257,7 @@ public class JobTests : FarmTest
     }
 
     [Fact]
-    public void Job15_TheSpriteFlipsWhenMovingLeftAndKeepsItWithoutHorizontalInput()
+    public void TheSpriteFlipsWhenMovingLeftAndKeepsItWithoutHorizontalInput()
     {
         Run(2, KeyCode.A);
         Assert.True(Scene.PlayerSprite.flipX);
